@@ -34,6 +34,10 @@ namespace CDRConverterWizard
 
             try
             {
+                // GDI+ opens the files itself: give it the platform's separators
+                fs = fs.Replace('\\', Path.DirectorySeparatorChar);
+                outputFile = outputFile.Replace('\\', Path.DirectorySeparatorChar);
+
                 //create image 
                 Image image = Image.FromFile(fs);
 
@@ -293,6 +297,120 @@ namespace CDRConverterWizard
 
         }
 
+        private void LoadSourceTree()
+        {
+            FillRoot();
+        }
+
+        private void RefreshTreeView()
+        {
+            treeView1.Nodes.Clear();
+            treeView1.Nodes.Add(myRootNode);
+            myRootNode.Expand();
+        }
+
+        void TreeView1BeforeExpand(object sender, System.Windows.Forms.TreeViewCancelEventArgs e)
+        {
+            System.Windows.Forms.TreeNode node = e.Node;
+            if (node.Nodes.Count != 1 || node.Nodes[0].Tag != null)
+                return;
+
+            node.Nodes.Clear();
+            try
+            {
+                foreach (string folder in Directory.GetDirectories((string)node.Tag))
+                {
+                    System.Windows.Forms.TreeNode folderNode = new System.Windows.Forms.TreeNode(Path.GetFileName(folder), 2, 2);
+                    folderNode.Tag = folder;
+                    folderNode.Nodes.Add("");
+                    node.Nodes.Add(folderNode);
+                }
+                foreach (string file in Directory.GetFiles((string)node.Tag, "*.cdr"))
+                {
+                    node.Nodes.Add(Path.GetFileName(file)).Tag = file;
+                }
+            }
+            catch
+            {
+            }
+        }
+
+        private void RecursiveFindAndExpand(int depth)
+        {
+            RecursiveFindAndExpand(myRootNode.Nodes, depth);
+        }
+
+        // A negative depth expands all levels
+        private void RecursiveFindAndExpand(System.Windows.Forms.TreeNodeCollection nodes, int depth)
+        {
+            if (depth == 0)
+                return;
+
+            foreach (System.Windows.Forms.TreeNode node in nodes)
+            {
+                if (node.Tag is string && Directory.Exists((string)node.Tag))
+                {
+                    node.Expand();
+                    RecursiveFindAndExpand(node.Nodes, depth - 1);
+                }
+            }
+        }
+
+        void TxtSourceDirTextChanged(object sender, EventArgs e)
+        {
+            LoadSourceTree();
+        }
+
+        private Boolean CheckForFilesInTempDir()
+        {
+            return Directory.Exists(conversionTempDir) && Directory.GetFiles(conversionTempDir).Length > 0;
+        }
+
+        private void UpdateStatusBar(int current, int total)
+        {
+            if (total < 0)
+                total = srcMboxFiles.Count;
+
+            statusLabel.Text = "File " + current + " of " + total + ": " + strCurrentFileName;
+            statusStrip1.Refresh();
+        }
+
+        private void _FinalLogToFile()
+        {
+            try
+            {
+                using (StreamWriter log = new StreamWriter(txtOutputDir.Text + "\\" + "CDRConverterWizard_log.txt"))
+                {
+                    log.WriteLine("Output type: " + cmbOutputType.Text);
+                    foreach (object file in srcMboxFiles)
+                    {
+                        log.WriteLine(file);
+                    }
+                }
+            }
+            catch
+            {
+            }
+        }
+
+        // A message box above all windows, owned by a hidden topmost form
+        public static class TopMostMessageBox
+        {
+            public static DialogResult Show(string text, string caption)
+            {
+                using (Form topmostForm = new Form())
+                {
+                    topmostForm.TopMost = true;
+                    topmostForm.ShowInTaskbar = false;
+                    topmostForm.StartPosition = FormStartPosition.Manual;
+                    topmostForm.Location = new Point(-2000, -2000);
+                    topmostForm.Size = new Size(1, 1);
+                    topmostForm.Show();
+                    return MessageBox.Show(topmostForm, text, caption);
+                }
+            }
+        }
+
         private List<string> GetCheckedNodes(System.Windows.Forms.TreeNodeCollection nodes)
         {
             List<string> checkedNodes = new List<string>();
@@ -348,6 +466,9 @@ namespace CDRConverterWizard
             else
             {
                 Settings.Default.last_used_directory = folders[0].Trim();
+                Settings.Default.Save();
+                // Mono's binding does not follow the setting's change notification
+                txtSourceDir.DataBindings["Text"].ReadValue();
             }
         }
 
@@ -362,9 +483,191 @@ namespace CDRConverterWizard
 			base.Dispose(disposing);
 		}
 
+        #region Windows Forms Designer generated code
+
+        private void InitializeComponent()
+        {
+            this.menuStrip1 = new System.Windows.Forms.MenuStrip();
+            this.extractMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.webMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.lblSourceDir = new System.Windows.Forms.Label();
+            this.txtSourceDir = new System.Windows.Forms.TextBox();
+            this.lblOutputDir = new System.Windows.Forms.Label();
+            this.txtOutputDir = new System.Windows.Forms.TextBox();
+            this.treeView1 = new System.Windows.Forms.TreeView();
+            this.cmbOutputType = new System.Windows.Forms.ComboBox();
+            this.button1 = new System.Windows.Forms.Button();
+            this.statusStrip1 = new System.Windows.Forms.StatusStrip();
+            this.statusLabel = new System.Windows.Forms.ToolStripStatusLabel();
+            this.menuStrip1.SuspendLayout();
+            this.statusStrip1.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // menuStrip1
+            // 
+            this.menuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.extractMenu,
+            this.webMenu});
+            this.menuStrip1.Location = new System.Drawing.Point(0, 0);
+            this.menuStrip1.Name = "menuStrip1";
+            this.menuStrip1.Size = new System.Drawing.Size(584, 24);
+            this.menuStrip1.TabIndex = 0;
+            // 
+            // extractMenu
+            // 
+            this.extractMenu.Name = "extractMenu";
+            this.extractMenu.Text = "Extract";
+            this.extractMenu.Click += new System.EventHandler(this.ExtractMenuClick);
+            // 
+            // webMenu
+            // 
+            this.webMenu.Name = "webMenu";
+            this.webMenu.Text = "Web";
+            this.webMenu.Click += new System.EventHandler(this.WebMenuClick);
+            // 
+            // lblSourceDir
+            // 
+            this.lblSourceDir.AutoSize = true;
+            this.lblSourceDir.Location = new System.Drawing.Point(12, 33);
+            this.lblSourceDir.Name = "lblSourceDir";
+            this.lblSourceDir.Size = new System.Drawing.Size(74, 13);
+            this.lblSourceDir.TabIndex = 1;
+            this.lblSourceDir.Text = "Source folder:";
+            // 
+            // txtSourceDir
+            // 
+            this.txtSourceDir.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+            | System.Windows.Forms.AnchorStyles.Right)));
+            this.txtSourceDir.DataBindings.Add(new System.Windows.Forms.Binding("Text", global::CDRConverterWizard.Properties.Settings.Default, "last_used_directory", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.txtSourceDir.Location = new System.Drawing.Point(100, 30);
+            this.txtSourceDir.Name = "txtSourceDir";
+            this.txtSourceDir.Size = new System.Drawing.Size(472, 20);
+            this.txtSourceDir.TabIndex = 2;
+            this.txtSourceDir.TextChanged += new System.EventHandler(this.TxtSourceDirTextChanged);
+            // 
+            // lblOutputDir
+            // 
+            this.lblOutputDir.AutoSize = true;
+            this.lblOutputDir.Location = new System.Drawing.Point(12, 59);
+            this.lblOutputDir.Name = "lblOutputDir";
+            this.lblOutputDir.Size = new System.Drawing.Size(74, 13);
+            this.lblOutputDir.TabIndex = 3;
+            this.lblOutputDir.Text = "Output folder:";
+            // 
+            // txtOutputDir
+            // 
+            this.txtOutputDir.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+            | System.Windows.Forms.AnchorStyles.Right)));
+            this.txtOutputDir.Location = new System.Drawing.Point(100, 56);
+            this.txtOutputDir.Name = "txtOutputDir";
+            this.txtOutputDir.Size = new System.Drawing.Size(472, 20);
+            this.txtOutputDir.TabIndex = 4;
+            // 
+            // treeView1
+            // 
+            this.treeView1.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
+            | System.Windows.Forms.AnchorStyles.Left) 
+            | System.Windows.Forms.AnchorStyles.Right)));
+            this.treeView1.CheckBoxes = true;
+            this.treeView1.Location = new System.Drawing.Point(12, 85);
+            this.treeView1.Name = "treeView1";
+            this.treeView1.Size = new System.Drawing.Size(560, 305);
+            this.treeView1.TabIndex = 5;
+            this.treeView1.BeforeExpand += new System.Windows.Forms.TreeViewCancelEventHandler(this.TreeView1BeforeExpand);
+            // 
+            // cmbOutputType
+            // 
+            this.cmbOutputType.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.cmbOutputType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cmbOutputType.Items.AddRange(new object[] {
+            "JPEG",
+            "GIF",
+            "BMP",
+            "PNG",
+            "TIFF",
+            "PDF",
+            "Word",
+            "Excel",
+            "PowerPoint",
+            "HTML"});
+            this.cmbOutputType.Location = new System.Drawing.Point(12, 400);
+            this.cmbOutputType.Name = "cmbOutputType";
+            this.cmbOutputType.Size = new System.Drawing.Size(200, 21);
+            this.cmbOutputType.TabIndex = 6;
+            // 
+            // button1
+            // 
+            this.button1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.button1.Location = new System.Drawing.Point(472, 398);
+            this.button1.Name = "button1";
+            this.button1.Size = new System.Drawing.Size(100, 25);
+            this.button1.TabIndex = 7;
+            this.button1.Text = "Convert";
+            this.button1.Click += new System.EventHandler(this.Button1_Click);
+            // 
+            // statusStrip1
+            // 
+            this.statusStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.statusLabel});
+            this.statusStrip1.Location = new System.Drawing.Point(0, 439);
+            this.statusStrip1.Name = "statusStrip1";
+            this.statusStrip1.Size = new System.Drawing.Size(584, 22);
+            this.statusStrip1.TabIndex = 8;
+            // 
+            // statusLabel
+            // 
+            this.statusLabel.Name = "statusLabel";
+            this.statusLabel.Text = "Ready";
+            // 
+            // MainWindow
+            // 
+            this.AllowDrop = true;
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(584, 461);
+            this.Controls.Add(this.statusStrip1);
+            this.Controls.Add(this.button1);
+            this.Controls.Add(this.cmbOutputType);
+            this.Controls.Add(this.treeView1);
+            this.Controls.Add(this.txtOutputDir);
+            this.Controls.Add(this.lblOutputDir);
+            this.Controls.Add(this.txtSourceDir);
+            this.Controls.Add(this.lblSourceDir);
+            this.Controls.Add(this.menuStrip1);
+            this.MainMenuStrip = this.menuStrip1;
+            this.Name = "MainWindow";
+            this.Text = "CDR Converter Wizard";
+            this.Load += new System.EventHandler(this.Form1_Load);
+            this.DragDrop += new System.Windows.Forms.DragEventHandler(this.MainWindowDragDrop);
+            this.DragEnter += new System.Windows.Forms.DragEventHandler(this.MainWindowDragEnter);
+            this.menuStrip1.ResumeLayout(false);
+            this.menuStrip1.PerformLayout();
+            this.statusStrip1.ResumeLayout(false);
+            this.statusStrip1.PerformLayout();
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+
+        #endregion
+
+        private System.Windows.Forms.MenuStrip menuStrip1;
+        private System.Windows.Forms.ToolStripMenuItem extractMenu;
+        private System.Windows.Forms.ToolStripMenuItem webMenu;
+        private System.Windows.Forms.Label lblSourceDir;
+        private System.Windows.Forms.Label lblOutputDir;
+        private System.Windows.Forms.TreeView treeView1;
+        private System.Windows.Forms.ComboBox cmbOutputType;
+        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.StatusStrip statusStrip1;
+        private System.Windows.Forms.ToolStripStatusLabel statusLabel;
+
 
         private void Button1_Click(object sender, EventArgs e)
         {
+            srcMboxFiles = new ArrayList(GetCheckedNodes(treeView1.Nodes));
+            strSourceDirectory = txtSourceDir.Text;
+            folderDepth = cmbOutputType.SelectedIndex;
+            ObjectsToExport();
         }
 
         private void Form1_Load(object sender, EventArgs e)

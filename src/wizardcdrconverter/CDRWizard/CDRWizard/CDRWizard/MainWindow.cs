@@ -19,6 +19,13 @@ namespace CDRConverterWizard
 {
     public partial class MainWindow : Form
     {
+        private bool boolApplyWatermark = true;
+
+        public MainWindow()
+        {
+            InitializeComponent();
+            cmbOutputType.SelectedIndex = 0;
+        }
 
         public void ReadFolderStructure(int num, int iSavingType, String folderPath, String strSourceTreePath)
         {
@@ -84,7 +91,7 @@ namespace CDRConverterWizard
 
                         if (File.Exists(dest) && boolApplyWatermark)
                         {
-                            String secodetempDest = strWatermarkText;
+                            String secodetempDest = conversionTempDir;
                             secodetempDest += "\\" + ".jpeg";
 
                             if (File.Exists(secodetempDest)) File.Delete(secodetempDest);
@@ -132,7 +139,7 @@ namespace CDRConverterWizard
 
                         if (File.Exists(dest) && boolApplyWatermark)
                         {
-                            String secodetempDest = strWatermarkText;
+                            String secodetempDest = conversionTempDir;
                             secodetempDest += "\\" + ".gif";
 
                             if (File.Exists(secodetempDest)) File.Delete(secodetempDest);
@@ -179,7 +186,7 @@ namespace CDRConverterWizard
 
                         if (File.Exists(dest) && boolApplyWatermark)
                         {
-                            String secodetempDest = strWatermarkText;
+                            String secodetempDest = conversionTempDir;
                             secodetempDest += "\\" + ".bmp";
 
                             if (File.Exists(secodetempDest)) File.Delete(secodetempDest);
@@ -227,7 +234,7 @@ namespace CDRConverterWizard
 
                         if (File.Exists(dest) && boolApplyWatermark)
                         {
-                            String secodetempDest = strWatermarkText;
+                            String secodetempDest = conversionTempDir;
                             secodetempDest += "\\" + ".png";
 
                             if (File.Exists(secodetempDest)) File.Delete(secodetempDest);
@@ -273,7 +280,7 @@ namespace CDRConverterWizard
 
                         if (File.Exists(dest) && boolApplyWatermark)
                         {
-                            String secodetempDest = strWatermarkText;
+                            String secodetempDest = conversionTempDir;
                             secodetempDest += "\\" + ".tiff";
 
                             if (File.Exists(secodetempDest)) File.Delete(secodetempDest);
@@ -322,7 +329,7 @@ namespace CDRConverterWizard
 
                         if (File.Exists(pdfdest) && boolApplyWatermark)
                         {
-                            String secodetempDest = strWatermarkText;
+                            String secodetempDest = conversionTempDir;
                             secodetempDest += "\\" + ".pdf";
 
                             if (File.Exists(secodetempDest)) File.Delete(secodetempDest);
@@ -368,7 +375,7 @@ namespace CDRConverterWizard
 
                         if (File.Exists(pdfdest) && boolApplyWatermark)
                         {
-                            String secodetempDest = strWatermarkText;
+                            String secodetempDest = conversionTempDir;
                             secodetempDest += "\\" + ".pdf";
 
                             if (File.Exists(secodetempDest)) File.Delete(secodetempDest);
@@ -384,7 +391,7 @@ namespace CDRConverterWizard
 
                         Aspose.Pdf.Document pdfDocument = new Aspose.Pdf.Document(pdfdest);
 
-                        pdfDocument.Save(docxdest, SaveFormat.Doc);
+                        pdfDocument.Save(docxdest, SaveFormat.DocX);
                         File.Delete(pdfdest);
                     }
                     else if (iSavingType == 7)
@@ -421,7 +428,7 @@ namespace CDRConverterWizard
 
                         if (File.Exists(pdfdest) && boolApplyWatermark)
                         {
-                            String secodetempDest = strWatermarkText;
+                            String secodetempDest = conversionTempDir;
                             secodetempDest += "\\" + ".pdf";
 
                             if (File.Exists(secodetempDest)) File.Delete(secodetempDest);
@@ -439,7 +446,7 @@ namespace CDRConverterWizard
                         Aspose.Pdf.Document pdfDocument = new Aspose.Pdf.Document(pdfdest);
 
                         //Convert the original PDF document into DOCX format
-                        pdfDocument.Save(xlsxdest, SaveFormat.DocX);
+                        pdfDocument.Save(xlsxdest, SaveFormat.Excel);
                         File.Delete(pdfdest);
                     }
                     else if (iSavingType == 8)
@@ -476,7 +483,7 @@ namespace CDRConverterWizard
 
                         if (File.Exists(pdfdest) && boolApplyWatermark)
                         {
-                            String secodetempDest = strWatermarkText;
+                            String secodetempDest = conversionTempDir;
                             secodetempDest += "\\" + ".pdf";
 
                             if (File.Exists(secodetempDest)) File.Delete(secodetempDest);
@@ -493,7 +500,7 @@ namespace CDRConverterWizard
 
                         Aspose.Pdf.Document pdfDocument = new Aspose.Pdf.Document(pdfdest);
 
-                        pdfDocument.Save(pptxdest, SaveFormat.Excel);
+                        pdfDocument.Save(pptxdest, SaveFormat.Pptx);
                         File.Delete(pdfdest);
                     }
                     else if (iSavingType == 9)
@@ -530,7 +537,7 @@ namespace CDRConverterWizard
 
                         if (File.Exists(pdfdest) && boolApplyWatermark)
                         {
-                            String secodetempDest = strWatermarkText;
+                            String secodetempDest = conversionTempDir;
                             secodetempDest += "\\" + ".pdf";
 
                             if (File.Exists(secodetempDest)) File.Delete(secodetempDest);
@@ -587,7 +594,7 @@ namespace CDRConverterWizard
                     {
                         PdfContentByte cb = stamper.GetUnderContent(i);
 
-                        iTextSharp.text.Font FONT = new iTextSharp.text.Font(iTextSharp.text.Font.FontFamily.TIMES_ROMAN, 40);
+                        iTextSharp.text.Font FONT = new iTextSharp.text.Font(iTextSharp.text.Font.TIMES_ROMAN, 40);
                         iTextSharp.text.Rectangle pageSize = reader.GetPageSizeWithRotation(i);
                         Phrase p = new Phrase("Unlicensed version of - Dravatro Software, this text wil not appear in licensed version", FONT);
 
@@ -606,7 +613,7 @@ namespace CDRConverterWizard
                         canvas.SetGState(state);
 
                         // Using a BaseColor from the iTextSharp.text namespace
-                        canvas.SetColorFill(BaseColor.BLUE);
+                        canvas.SetColorFill(BaseColor.Blue);
 
                         ColumnText.ShowTextAligned(canvas, Element.ALIGN_CENTER, p, (pageSize.Width / 2), (pageSize.Height / 2), 0);
 
@@ -627,7 +634,7 @@ namespace CDRConverterWizard
                         over.SetGState(state1);
 
                         // Using a BaseColor from the iTextSharp.text namespace
-                        over.SetColorFill(BaseColor.BLUE);
+                        over.SetColorFill(BaseColor.Blue);
 
 
 
