@@ -315,17 +315,18 @@ namespace CDRConverterWizard
             if (node.Nodes.Count != 1 || node.Nodes[0].Tag != null)
                 return;
 
+            string path = (string)node.Tag;
             node.Nodes.Clear();
             try
             {
-                foreach (string folder in Directory.GetDirectories((string)node.Tag))
+                foreach (string folder in Directory.GetDirectories(path))
                 {
                     System.Windows.Forms.TreeNode folderNode = new System.Windows.Forms.TreeNode(Path.GetFileName(folder), 2, 2);
                     folderNode.Tag = folder;
                     folderNode.Nodes.Add("");
                     node.Nodes.Add(folderNode);
                 }
-                foreach (string file in Directory.GetFiles((string)node.Tag, "*.cdr"))
+                foreach (string file in Directory.GetFiles(path, "*.cdr"))
                 {
                     node.Nodes.Add(Path.GetFileName(file)).Tag = file;
                 }
@@ -348,7 +349,8 @@ namespace CDRConverterWizard
 
             foreach (System.Windows.Forms.TreeNode node in nodes)
             {
-                if (node.Tag is string && Directory.Exists((string)node.Tag))
+                // Folder nodes hold their placeholder or their loaded children; drawing nodes hold none
+                if (node.Nodes.Count > 0)
                 {
                     node.Expand();
                     RecursiveFindAndExpand(node.Nodes, depth - 1);
