@@ -15,7 +15,7 @@ namespace CDRConverterWizard
 {
 	public partial class MainWindow : System.Windows.Forms.Form
 	{
-		private int folderDepth;
+		private int outputType;
         public string strSourceDirectory;
 		private bool separatedFolder;
         private string strCurrentFileName;
@@ -24,7 +24,7 @@ namespace CDRConverterWizard
         private System.Windows.Forms.TextBox txtOutputDir;
         private System.Windows.Forms.TextBox txtSourceDir;
         private string conversionTempDir;
-        public System.Collections.ArrayList srcMboxFiles;
+        public System.Collections.ArrayList srcCDRFiles;
         private string strImageWatermark;
         private string strOutputName;
         private int deep;
@@ -113,7 +113,7 @@ namespace CDRConverterWizard
                 string srcCDRFileName;
                 int i = 0;
 
-                for (i = 0; i < srcMboxFiles.Count; i++)
+                for (i = 0; i < srcCDRFiles.Count; i++)
                 {
                     try
                     {
@@ -124,17 +124,17 @@ namespace CDRConverterWizard
                         {
                             if (strImageWatermark.Length == 0)
                             {
-                                int nPos = srcMboxFiles[i].ToString().IndexOf("\\", 3);
+                                int nPos = srcCDRFiles[i].ToString().IndexOf("\\", 3);
                                 if (nPos != -1)
                                 {
-                                    string strTemp = srcMboxFiles[i].ToString().Substring(0, nPos);
+                                    string strTemp = srcCDRFiles[i].ToString().Substring(0, nPos);
 
                                     strSourceDirectory = strTemp;
                                     srcDirLen = strSourceDirectory.Length;
                                 }
                                 else
                                 {
-                                    strSourceDirectory = srcMboxFiles[i].ToString().Substring(0, 3);
+                                    strSourceDirectory = srcCDRFiles[i].ToString().Substring(0, 3);
                                     srcDirLen = strSourceDirectory.Length;
                                 }
                             }
@@ -146,10 +146,10 @@ namespace CDRConverterWizard
 
                         srcCDRFileName = string.Empty;
 
-                        int pos = srcMboxFiles[i].ToString().LastIndexOf("\\");
+                        int pos = srcCDRFiles[i].ToString().LastIndexOf("\\");
                         if (pos != -1)
                         {
-                            srcCDRFileName = srcMboxFiles[i].ToString().Substring(pos + 1);
+                            srcCDRFileName = srcCDRFiles[i].ToString().Substring(pos + 1);
                             strCurrentFileName = srcCDRFileName;
 
                             pos = srcCDRFileName.ToString().LastIndexOf(".");
@@ -190,7 +190,7 @@ namespace CDRConverterWizard
                         }
 
 
-                        string strRelativeName = srcMboxFiles[i].ToString().Substring(srcDirLen + 1);
+                        string strRelativeName = srcCDRFiles[i].ToString().Substring(srcDirLen + 1);
 
                         pos = strSourceDirectory.ToString().LastIndexOf("\\");
                         if (pos != -1)
@@ -219,7 +219,7 @@ namespace CDRConverterWizard
 
                         try
                         {
-                            ReadFolderStructure(i, folderDepth, outputDir, srcMboxFiles[i].ToString());
+                            ConvertFile(i, outputType, outputDir, srcCDRFiles[i].ToString());
                         }
                         catch
                         {
@@ -371,7 +371,7 @@ namespace CDRConverterWizard
         private void UpdateStatusBar(int current, int total)
         {
             if (total < 0)
-                total = srcMboxFiles.Count;
+                total = srcCDRFiles.Count;
 
             statusLabel.Text = "File " + current + " of " + total + ": " + strCurrentFileName;
             statusStrip1.Refresh();
@@ -384,7 +384,7 @@ namespace CDRConverterWizard
                 using (StreamWriter log = new StreamWriter(txtOutputDir.Text + "\\" + "CDRConverterWizard_log.txt"))
                 {
                     log.WriteLine("Output type: " + cmbOutputType.Text);
-                    foreach (object file in srcMboxFiles)
+                    foreach (object file in srcCDRFiles)
                     {
                         log.WriteLine(file);
                     }
@@ -639,7 +639,7 @@ namespace CDRConverterWizard
             this.MainMenuStrip = this.menuStrip1;
             this.Name = "MainWindow";
             this.Text = "CDR Converter Wizard";
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.MainWindow_Load);
             this.DragDrop += new System.Windows.Forms.DragEventHandler(this.MainWindowDragDrop);
             this.DragEnter += new System.Windows.Forms.DragEventHandler(this.MainWindowDragEnter);
             this.menuStrip1.ResumeLayout(false);
@@ -666,13 +666,13 @@ namespace CDRConverterWizard
 
         private void Button1_Click(object sender, EventArgs e)
         {
-            srcMboxFiles = new ArrayList(GetCheckedNodes(treeView1.Nodes));
+            srcCDRFiles = new ArrayList(GetCheckedNodes(treeView1.Nodes));
             strSourceDirectory = txtSourceDir.Text;
-            folderDepth = cmbOutputType.SelectedIndex;
+            outputType = cmbOutputType.SelectedIndex;
             ObjectsToExport();
         }
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void MainWindow_Load(object sender, EventArgs e)
         {
             // Initialize
             conversionTempDir = Path.GetTempPath();

@@ -27,7 +27,7 @@ namespace CDRConverterWizard
             cmbOutputType.SelectedIndex = 0;
         }
 
-        public void ReadFolderStructure(int num, int iSavingType, String folderPath, String strSourceTreePath)
+        public void ConvertFile(int num, int iSavingType, String folderPath, String strSourceTreePath)
         {
             try
             {
@@ -91,17 +91,17 @@ namespace CDRConverterWizard
 
                         if (File.Exists(dest) && boolApplyWatermark)
                         {
-                            String secodetempDest = conversionTempDir;
-                            secodetempDest += "\\" + ".jpeg";
+                            String tempDest = conversionTempDir;
+                            tempDest += "\\" + ".jpeg";
 
-                            if (File.Exists(secodetempDest)) File.Delete(secodetempDest);
-                            AddWatermark(dest, "", secodetempDest, 0);
+                            if (File.Exists(tempDest)) File.Delete(tempDest);
+                            AddWatermark(dest, "", tempDest, 0);
 
-                            if (File.Exists(secodetempDest))
+                            if (File.Exists(tempDest))
                             {
                                 File.Delete(dest);
 
-                                File.Copy(secodetempDest, dest, true);
+                                File.Copy(tempDest, dest, true);
                             }
                         }
                     }
@@ -139,17 +139,17 @@ namespace CDRConverterWizard
 
                         if (File.Exists(dest) && boolApplyWatermark)
                         {
-                            String secodetempDest = conversionTempDir;
-                            secodetempDest += "\\" + ".gif";
+                            String tempDest = conversionTempDir;
+                            tempDest += "\\" + ".gif";
 
-                            if (File.Exists(secodetempDest)) File.Delete(secodetempDest);
-                            AddWatermark(dest, "", secodetempDest, 1);
+                            if (File.Exists(tempDest)) File.Delete(tempDest);
+                            AddWatermark(dest, "", tempDest, 1);
 
-                            if (File.Exists(secodetempDest))
+                            if (File.Exists(tempDest))
                             {
                                 File.Delete(dest);
 
-                                File.Copy(secodetempDest, dest, true);
+                                File.Copy(tempDest, dest, true);
                             }
                         }
                     }
@@ -186,17 +186,17 @@ namespace CDRConverterWizard
 
                         if (File.Exists(dest) && boolApplyWatermark)
                         {
-                            String secodetempDest = conversionTempDir;
-                            secodetempDest += "\\" + ".bmp";
+                            String tempDest = conversionTempDir;
+                            tempDest += "\\" + ".bmp";
 
-                            if (File.Exists(secodetempDest)) File.Delete(secodetempDest);
-                            AddWatermark(dest, "", secodetempDest, 2);
+                            if (File.Exists(tempDest)) File.Delete(tempDest);
+                            AddWatermark(dest, "", tempDest, 2);
 
-                            if (File.Exists(secodetempDest))
+                            if (File.Exists(tempDest))
                             {
                                 File.Delete(dest);
 
-                                File.Copy(secodetempDest, dest, true);
+                                File.Copy(tempDest, dest, true);
                             }
                         }
                     }
@@ -234,17 +234,17 @@ namespace CDRConverterWizard
 
                         if (File.Exists(dest) && boolApplyWatermark)
                         {
-                            String secodetempDest = conversionTempDir;
-                            secodetempDest += "\\" + ".png";
+                            String tempDest = conversionTempDir;
+                            tempDest += "\\" + ".png";
 
-                            if (File.Exists(secodetempDest)) File.Delete(secodetempDest);
-                            AddWatermark(dest, "", secodetempDest, 3);
+                            if (File.Exists(tempDest)) File.Delete(tempDest);
+                            AddWatermark(dest, "", tempDest, 3);
 
-                            if (File.Exists(secodetempDest))
+                            if (File.Exists(tempDest))
                             {
                                 File.Delete(dest);
 
-                                File.Copy(secodetempDest, dest, true);
+                                File.Copy(tempDest, dest, true);
                             }
                         }
                     }
@@ -280,17 +280,17 @@ namespace CDRConverterWizard
 
                         if (File.Exists(dest) && boolApplyWatermark)
                         {
-                            String secodetempDest = conversionTempDir;
-                            secodetempDest += "\\" + ".tiff";
+                            String tempDest = conversionTempDir;
+                            tempDest += "\\" + ".tiff";
 
-                            if (File.Exists(secodetempDest)) File.Delete(secodetempDest);
-                            AddWatermark(dest, "", secodetempDest, 4);
+                            if (File.Exists(tempDest)) File.Delete(tempDest);
+                            AddWatermark(dest, "", tempDest, 4);
 
-                            if (File.Exists(secodetempDest))
+                            if (File.Exists(tempDest))
                             {
                                 File.Delete(dest);
 
-                                File.Copy(secodetempDest, dest, true);
+                                File.Copy(tempDest, dest, true);
                             }
                         }
                     }
@@ -329,16 +329,16 @@ namespace CDRConverterWizard
 
                         if (File.Exists(pdfdest) && boolApplyWatermark)
                         {
-                            String secodetempDest = conversionTempDir;
-                            secodetempDest += "\\" + ".pdf";
+                            String tempDest = conversionTempDir;
+                            tempDest += "\\" + ".pdf";
 
-                            if (File.Exists(secodetempDest)) File.Delete(secodetempDest);
-                            manipulatePdf(pdfdest, secodetempDest);
+                            if (File.Exists(tempDest)) File.Delete(tempDest);
+                            manipulatePdf(pdfdest, tempDest);
 
-                            if (File.Exists(secodetempDest))
+                            if (File.Exists(tempDest))
                             {
                                 File.Delete(pdfdest);
-                                File.Copy(secodetempDest, pdfdest, true);
+                                File.Copy(tempDest, pdfdest, true);
                             }
                         }
                     }
@@ -375,16 +375,16 @@ namespace CDRConverterWizard
 
                         if (File.Exists(pdfdest) && boolApplyWatermark)
                         {
-                            String secodetempDest = conversionTempDir;
-                            secodetempDest += "\\" + ".pdf";
+                            String tempDest = conversionTempDir;
+                            tempDest += "\\" + ".pdf";
 
-                            if (File.Exists(secodetempDest)) File.Delete(secodetempDest);
-                            manipulatePdf(pdfdest, secodetempDest);
+                            if (File.Exists(tempDest)) File.Delete(tempDest);
+                            manipulatePdf(pdfdest, tempDest);
 
-                            if (File.Exists(secodetempDest))
+                            if (File.Exists(tempDest))
                             {
                                 File.Delete(pdfdest);
-                                File.Copy(secodetempDest, pdfdest, true);
+                                File.Copy(tempDest, pdfdest, true);
                             }
                         }
                         String docxdest = folderPath + "\\" + strSourceFileNameWithoutExt + ".docx";
@@ -428,16 +428,16 @@ namespace CDRConverterWizard
 
                         if (File.Exists(pdfdest) && boolApplyWatermark)
                         {
-                            String secodetempDest = conversionTempDir;
-                            secodetempDest += "\\" + ".pdf";
+                            String tempDest = conversionTempDir;
+                            tempDest += "\\" + ".pdf";
 
-                            if (File.Exists(secodetempDest)) File.Delete(secodetempDest);
-                            manipulatePdf(pdfdest, secodetempDest);
+                            if (File.Exists(tempDest)) File.Delete(tempDest);
+                            manipulatePdf(pdfdest, tempDest);
 
-                            if (File.Exists(secodetempDest))
+                            if (File.Exists(tempDest))
                             {
                                 File.Delete(pdfdest);
-                                File.Copy(secodetempDest, pdfdest, true);
+                                File.Copy(tempDest, pdfdest, true);
                             }
                         }
 
@@ -483,16 +483,16 @@ namespace CDRConverterWizard
 
                         if (File.Exists(pdfdest) && boolApplyWatermark)
                         {
-                            String secodetempDest = conversionTempDir;
-                            secodetempDest += "\\" + ".pdf";
+                            String tempDest = conversionTempDir;
+                            tempDest += "\\" + ".pdf";
 
-                            if (File.Exists(secodetempDest)) File.Delete(secodetempDest);
-                            manipulatePdf(pdfdest, secodetempDest);
+                            if (File.Exists(tempDest)) File.Delete(tempDest);
+                            manipulatePdf(pdfdest, tempDest);
 
-                            if (File.Exists(secodetempDest))
+                            if (File.Exists(tempDest))
                             {
                                 File.Delete(pdfdest);
-                                File.Copy(secodetempDest, pdfdest, true);
+                                File.Copy(tempDest, pdfdest, true);
                             }
                         }
 
@@ -537,16 +537,16 @@ namespace CDRConverterWizard
 
                         if (File.Exists(pdfdest) && boolApplyWatermark)
                         {
-                            String secodetempDest = conversionTempDir;
-                            secodetempDest += "\\" + ".pdf";
+                            String tempDest = conversionTempDir;
+                            tempDest += "\\" + ".pdf";
 
-                            if (File.Exists(secodetempDest)) File.Delete(secodetempDest);
-                            manipulatePdf(pdfdest, secodetempDest);
+                            if (File.Exists(tempDest)) File.Delete(tempDest);
+                            manipulatePdf(pdfdest, tempDest);
 
-                            if (File.Exists(secodetempDest))
+                            if (File.Exists(tempDest))
                             {
                                 File.Delete(pdfdest);
-                                File.Copy(secodetempDest, pdfdest, true);
+                                File.Copy(tempDest, pdfdest, true);
                             }
                         }
 
