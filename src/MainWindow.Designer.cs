@@ -152,9 +152,9 @@ namespace CDRConverterWizard
                             srcCDRFileName = srcCDRFiles[i].ToString().Substring(pos + 1);
                             strCurrentFileName = srcCDRFileName;
 
-                            pos = srcCDRFileName.ToString().LastIndexOf(".");
+                            pos = srcCDRFileName.LastIndexOf(".");
                             if (pos != -1)
-                                srcCDRFileName = srcCDRFileName.ToString().Substring(0, pos);
+                                srcCDRFileName = srcCDRFileName.Substring(0, pos);
 
                         }
 
@@ -162,10 +162,10 @@ namespace CDRConverterWizard
 
                         string strOutLocalDir = string.Empty;
 
-                        pos = strSourceDirectory.ToString().LastIndexOf("\\");
+                        pos = strSourceDirectory.LastIndexOf("\\");
                         if (pos != -1)
                         {
-                            strOutLocalDir = strSourceDirectory.ToString().Substring(pos + 1);
+                            strOutLocalDir = strSourceDirectory.Substring(pos + 1);
 
                             outputDir = strOutLocalDir;
 
@@ -175,7 +175,7 @@ namespace CDRConverterWizard
                                 outputDir = txtOutputDir.Text + "\\" + outputDir;
                                 if (!(Directory.Exists(outputDir)))
                                 {
-                                    DirectoryInfo strDir = Directory.CreateDirectory(outputDir);
+                                    Directory.CreateDirectory(outputDir);
                                 }
                             
                             }
@@ -192,7 +192,7 @@ namespace CDRConverterWizard
 
                         string strRelativeName = srcCDRFiles[i].ToString().Substring(srcDirLen + 1);
 
-                        pos = strSourceDirectory.ToString().LastIndexOf("\\");
+                        pos = strSourceDirectory.LastIndexOf("\\");
                         if (pos != -1)
                         {
                             while (pos != -1)
@@ -205,7 +205,7 @@ namespace CDRConverterWizard
                                     if (!(Directory.Exists(outputDir + "\\" + strCreateDir)))
                                     {
                                         outputDir = outputDir + "\\" + strCreateDir;
-                                        DirectoryInfo strDir = Directory.CreateDirectory(outputDir);
+                                        Directory.CreateDirectory(outputDir);
                                     }
                                     else
                                         outputDir = outputDir + "\\" + strCreateDir;
@@ -248,7 +248,7 @@ namespace CDRConverterWizard
             {
                 finalMsg = "Please delete the duplicated Pages in the generated .pdf-Files !";
 
-                DialogResult res = MainWindow.TopMostMessageBox.Show(finalMsg, strOutputName);
+                MainWindow.TopMostMessageBox.Show(finalMsg, strOutputName);
             }
 
             if (Directory.Exists(dir))
@@ -257,7 +257,7 @@ namespace CDRConverterWizard
             }
             catch (Exception ex)
             {
-                DialogResult retVal = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
             }
 
         }
@@ -277,7 +277,7 @@ namespace CDRConverterWizard
 
         void WebMenuClick(object sender, System.EventArgs e)
         {
-            Process proc = Process.Start(new ProcessStartInfo("http://www.vector-tools.example/download/CDR-Convert.html"));
+            Process.Start(new ProcessStartInfo("http://www.vector-tools.example/download/CDR-Convert.html"));
         }
 
         private void FillRoot()
@@ -290,8 +290,8 @@ namespace CDRConverterWizard
             myNode.Tag = txtSourceDir.Text;
             myNode.Text = txtSourceDir.Text;
 
-            TreeNode tnChild = myNode.Nodes.Add("");
-            int nAdd = myRootNode.Nodes.Add(myNode);
+            myNode.Nodes.Add("");
+            myRootNode.Nodes.Add(myNode);
 
             this.Invoke(new MethodInvoker(RefreshTreeView));
 
@@ -463,7 +463,7 @@ namespace CDRConverterWizard
             if (folders.Length != 1)
             {
                 // Can not drop multiple folders
-                DialogResult bRet = MessageBox.Show(this, Resources.error_only_one_folder);
+                MessageBox.Show(this, Resources.error_only_one_folder);
             }
             else
             {
@@ -686,12 +686,12 @@ namespace CDRConverterWizard
                 {
                     if (!(Directory.Exists(conversionTempDir)))
                     {
-                        DirectoryInfo di = Directory.CreateDirectory(conversionTempDir);
+                        Directory.CreateDirectory(conversionTempDir);
                     }
                     else
                     {
                         Directory.Delete(conversionTempDir, true);
-                        DirectoryInfo di = Directory.CreateDirectory(conversionTempDir);
+                        Directory.CreateDirectory(conversionTempDir);
                     }
                 }
                 catch
@@ -704,7 +704,7 @@ namespace CDRConverterWizard
             }
 
 
-            Boolean bRet = CheckForFilesInTempDir();
+            CheckForFilesInTempDir();
 
             LoadSourceTree();
 

@@ -314,7 +314,7 @@ namespace CDRConverterWizard
                             //Save it as PDF
                             image.Save(pdfdest, pdfOptions);
                         }
-                        catch (Exception ee)
+                        catch
                         {
                             PdfOptions pdfOptions = new PdfOptions();
                             try
@@ -445,7 +445,7 @@ namespace CDRConverterWizard
 
                         Aspose.Pdf.Document pdfDocument = new Aspose.Pdf.Document(pdfdest);
 
-                        //Convert the original PDF document into DOCX format
+                        //Convert the original PDF document into XLSX format
                         pdfDocument.Save(xlsxdest, SaveFormat.Excel);
                         File.Delete(pdfdest);
                     }
@@ -564,7 +564,7 @@ namespace CDRConverterWizard
 
 
                 }
-                catch (Exception e)
+                catch
                 {
 
                     File.Delete(folderName);
